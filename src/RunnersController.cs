@@ -75,7 +75,8 @@ public class RunnersController : MonoBehaviour
 
     private void Update()
     {
-        if (_target == null || !Agent.enabled || Agent.isOnOffMeshLink || Agent.remainingDistance > ReachDistance)
+        if (_target == null || !Agent.enabled || Agent.isOnOffMeshLink ||
+            Vector3.Distance(transform.position, _target.position) > ReachDistance)
         {
             return;
         }

@@ -24,17 +24,6 @@ namespace UnityEngine.AI
         public bool isOnOffMeshLink { get; private set; }
         public OffMeshLinkData currentOffMeshLinkData { get; private set; }
 
-        public float remainingDistance
-        {
-            get
-            {
-                if (_destination is not Vector3 d) return 0;
-                Vector3 to = d - transform.position;
-                to.y = 0;
-                return to.magnitude;
-            }
-        }
-
         public bool SetDestination(Vector3 target)
         {
             _destination = target;
