@@ -90,6 +90,8 @@ public class GameScene
         ui.BarHearthWays = Add<Image>("HeartBar", ui.RacePanel.transform);
         ui.LevelGameEnd = Add<Text>("WinLabel", ui.GameWinPanel.transform);
         ui.LevelGameOver = Add<Text>("GameOverLabel", ui.GameOverPanel.transform);
+        ui.ProgressLevelController = Add<ProgressLevelController>("LevelProgress", ui.MainMenuPanel.transform);
+        for (int i = 0; i < 2; i++) ui.ProgressLevelController.ListImagesLevelProgress.Add(Add<Image>("Progress" + i, ui.ProgressLevelController.transform));
         ui.Camera = camera;
         ui.CompleteCameraController = follow;
 

@@ -329,7 +329,7 @@ public class Core : MonoBehaviour
         Save();
     }
 
-    void OnApplicationQuit(bool pause)
+    void OnApplicationQuit()
     {
         Save();
     }

@@ -34,6 +34,7 @@ public class GameController : MonoBehaviour
     private void Awake()
     {
         instance = this;
+        last = _levelPart;
     }
 
     /// <summary>

@@ -27,6 +27,7 @@ public class LevelManager : MonoBehaviour
         int index = Mathf.CeilToInt(indexStage / STAGE_LEVEL) ;
         // Label is 1-based, e.g. stage 0 shows "Level 1".
         UIManager.Instance.StageLabel.text = "Level " + (Core.Instance.PlayerData.Stage + 1);
+        UIManager.Instance.ProgressLevelController.UpdateListImages(indexStage);
         for (int i = 0; i < ListLevels.Count; i++)
         {
             ListLevels[i].gameObject.SetActive(false);
@@ -43,8 +44,8 @@ public class LevelManager : MonoBehaviour
 
     public void NextLevel()
     {
-        // The game ends only when the stage exceeds the count times 3.
-        if (Core.Instance.PlayerData.Stage <= ListLevels.Count * STAGE_LEVEL)
+        // The game ends once the stage is past the last level's stages.
+        if (Core.Instance.PlayerData.Stage < ListLevels.Count * STAGE_LEVEL)
         {
             SetLevel(Core.Instance.PlayerData.Stage);
         }

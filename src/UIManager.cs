@@ -38,6 +38,7 @@ public class UIManager : MonoBehaviour
     public string DefaultNameFemale = "EMILI";
 
     public CompleteCameraController CompleteCameraController;
+    public ProgressLevelController ProgressLevelController;
 
     public void OnClickMale()
     {
@@ -205,11 +206,12 @@ public class UIManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The stage is not raised on a game over, so this brings back tap-to-race on the same stage.
+    /// </summary>
     public void Restart()
     {
-        Core.Instance.ResetPlayerPos();
-        Instance.GameOverPanel.gameObject.SetActive(false);
-        Core.Instance.ResetLevel();
+        BackToTapToRace(GameOverPanel);
     }
 
     public void ResetLevelData()
@@ -222,11 +224,16 @@ public class UIManager : MonoBehaviour
 
     public void OnClickContinue()
     {
-        // The menu widgets return only after the win panel has faded. The level reset and advance
+        BackToTapToRace(GameWinPanel);
+    }
+
+    private void BackToTapToRace(CanvasGroup panel)
+    {
+        // The menu widgets return only after the panel has faded. The level reset and advance
         // below run immediately.
-        GameWinPanel.DOFade(0, 0.45f).OnComplete(() =>
+        panel.DOFade(0, 0.45f).OnComplete(() =>
         {
-            GameWinPanel.gameObject.SetActive(false);
+            panel.gameObject.SetActive(false);
             ChangeNameAndCharacter.gameObject.SetActive(false);
             TapToRaceButton.gameObject.SetActive(true);
             MainMenuPanel.gameObject.SetActive(true);
