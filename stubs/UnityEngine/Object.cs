@@ -137,9 +137,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) => Engine.Send(this, methodName);
-
-        public static GameObject Find(string name) =>
-            Engine.objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
     }
 
     public class Component : Object
