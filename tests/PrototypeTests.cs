@@ -67,17 +67,17 @@ public class PrototypeTests
         var generator = GameScene.Find("Generator").GetComponent<GeneratePathExample>();
         var first = generator.waypoints[0].position;
         float lap = new VertexPath(new BezierPath(generator.waypoints, true, PathSpace.xyz), 0.3f).length / generator.speed;
-        float closestToFirst = float.MaxValue, closestToOthers = float.MaxValue, time = GameScene.FrameTime;
+        float closestToFirst = float.MaxValue, closestToSecond = float.MaxValue, time = GameScene.FrameTime;
 
         Play.Until(() => time > lap * 1.2f, () =>
         {
             time += GameScene.FrameTime;
             var at = generator.transform.position;
-            closestToOthers = System.Math.Min(closestToOthers, Vector3.Distance(at, generator.waypoints[1].position));
+            closestToSecond = System.Math.Min(closestToSecond, Vector3.Distance(at, generator.waypoints[1].position));
             if (time > lap / 2) closestToFirst = System.Math.Min(closestToFirst, Vector3.Distance(at, first));
         });
 
-        Assert.True(closestToOthers < 0.2f);
+        Assert.True(closestToSecond < 0.2f);
         Assert.True(closestToFirst < 0.2f);
     }
 
