@@ -43,6 +43,11 @@ public static class Play
         }
     }
 
+    public static void Near(Vector3 expected, Vector3 actual, float within = 0.01f)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < within, $"expected {expected}, got {actual}");
+    }
+
     public static void Win()
     {
         Until(() => UIManager.Instance.GameWinPanel.gameObject.activeSelf);

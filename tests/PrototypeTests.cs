@@ -7,11 +7,6 @@ using Xunit;
 /// <summary>The path examples and the prototype scripts, through the example's scene and commands.</summary>
 public class PrototypeTests
 {
-    private static void Near(Vector3 expected, Vector3 actual, float within = 0.01f)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < within, $"expected {expected}, got {actual}");
-    }
-
     [Fact]
     public void AFollowerMovesAlongThePathAndGoesOnFromTheClosestPointWhenItChanges()
     {
@@ -19,14 +14,14 @@ public class PrototypeTests
         var follower = GameScene.Find("Follower").GetComponent<PathFollower>();
         float travelled = follower.speed * GameScene.FrameTime * 51;
         scene.Run("wait 1");
-        Near(scene.Path.path.GetPointAtDistance(travelled), follower.transform.position);
-        Near(scene.Path.path.GetRotationAtDistance(travelled) * Vector3.forward, follower.transform.forward);
+        Play.Near(scene.Path.path.GetPointAtDistance(travelled), follower.transform.position);
+        Play.Near(scene.Path.path.GetRotationAtDistance(travelled) * Vector3.forward, follower.transform.forward);
 
         scene.Run("path 20 -60 40 -40");
         float closest = scene.Path.path.GetClosestDistanceAlongPath(follower.transform.position);
         GameScene.Frames(1);
 
-        Near(scene.Path.path.GetPointAtDistance(closest + follower.speed * GameScene.FrameTime), follower.transform.position);
+        Play.Near(scene.Path.path.GetPointAtDistance(closest + follower.speed * GameScene.FrameTime), follower.transform.position);
     }
 
     [Fact]
@@ -43,7 +38,7 @@ public class PrototypeTests
             GameScene.Frames(1);
 
             float expected = instruction == EndOfPathInstruction.Loop ? past : instruction == EndOfPathInstruction.Reverse ? length - past : length;
-            Near(scene.Path.path.GetPointAtDistance(expected, EndOfPathInstruction.Stop), follower.transform.position);
+            Play.Near(scene.Path.path.GetPointAtDistance(expected, EndOfPathInstruction.Stop), follower.transform.position);
         }
     }
 
@@ -57,7 +52,7 @@ public class PrototypeTests
 
         var placed = scene.Placer.holder.transform;
         Assert.Equal(10, placed.childCount);
-        for (int i = 0; i < placed.childCount; i++) Near(new Vector3(20 + 3 * i, 0, -60), placed.GetChild(i).position, 0.05f);
+        for (int i = 0; i < placed.childCount; i++) Play.Near(new Vector3(20 + 3 * i, 0, -60), placed.GetChild(i).position, 0.05f);
     }
 
     [Fact]
@@ -105,6 +100,6 @@ public class PrototypeTests
 
         scene.Run("drag Crate 600 700");
 
-        Near(new Vector3(600, 700, depth), Camera.main.WorldToScreenPoint(crate.position));
+        Play.Near(new Vector3(600, 700, depth), Camera.main.WorldToScreenPoint(crate.position));
     }
 }

@@ -10,11 +10,6 @@ public class RaceTests
     private static RunnersController Player => Core.Instance.PlayerGame;
     private static RunnersController[] Males => Core.Instance.PlayerMalePrefabs.Select(m => m.GetComponent<RunnersController>()).ToArray();
 
-    private static void Near(Vector3 expected, Vector3 actual, float within = 0.01f)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < within, $"expected {expected}, got {actual}");
-    }
-
     [Fact]
     public void ChoosingAGenderShowsTheMenuAGrowingPreviewAndTheOppositePartner()
     {
@@ -119,7 +114,7 @@ public class RaceTests
         Assert.Equal(1, starts);
         Assert.All(Males, m => Assert.True(m.transform.position.z > 5));
         var camera = Ui.CompleteCameraController;
-        Near(Player.transform.position - Player.transform.forward * camera.distance + Vector3.up * camera.targetHeight, camera.transform.position);
+        Play.Near(Player.transform.position - Player.transform.forward * camera.distance + Vector3.up * camera.targetHeight, camera.transform.position);
     }
 
     [Fact]
@@ -133,7 +128,7 @@ public class RaceTests
 
         scene.Run("swipe 200");
 
-        Near(before + Player.transform.right * 200 * Player.SwipeMove.Sensitivity, Player.transform.position);
+        Play.Near(before + Player.transform.right * 200 * Player.SwipeMove.Sensitivity, Player.transform.position);
     }
 
     [Fact]

@@ -1,6 +1,4 @@
 // A plain stand-in of the Unity engine (not Unity): agents that walk straight to their destination (there is no navmesh) and off-mesh links.
-using System.Linq;
-
 namespace UnityEngine.AI
 {
     public struct OffMeshLinkData
@@ -38,7 +36,7 @@ namespace UnityEngine.AI
         }
 
         /// <summary>Walks toward the destination at speed, facing where it walks.</summary>
-        internal void Step(float deltaTime)
+        internal void Step(float deltaTime, OffMeshLink[] links)
         {
             // A disabled agent leaves any link it was on, as Unity puts a re-enabled agent back on the mesh.
             if (!enabled) isOnOffMeshLink = false;
@@ -47,7 +45,7 @@ namespace UnityEngine.AI
             if (to == from) return;
             transform.rotation = Quaternion.LookRotation(to - from);
             Vector3 next = Vector3.MoveTowards(from, to, speed * deltaTime);
-            foreach (var link in Engine.Components<OffMeshLink>().Where(l => l.enabled))
+            foreach (var link in links)
             {
                 Vector3 start = link.startTransform.position, gap = link.endTransform.position - start, along = gap;
                 along.y = 0;

@@ -37,7 +37,8 @@ namespace UnityEngine
             Triggers();
             foreach (var b in behaviours.ToArray()) if (Runs(b) && b.started) Call(b, "Update");
             Resume(false);
-            foreach (var agent in Components<NavMeshAgent>()) agent.Step(deltaTime);
+            var links = Components<OffMeshLink>().Where(l => l.enabled).ToArray();
+            foreach (var agent in Components<NavMeshAgent>()) agent.Step(deltaTime, links);
             foreach (var b in behaviours.ToArray()) if (Runs(b) && b.started) Call(b, "LateUpdate");
             Resume(true);
         }
@@ -57,7 +58,7 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour b) => b.awoken && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy;
 
-        internal static IEnumerable<T> Components<T>() =>
+        internal static T[] Components<T>() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
 
         internal static Component Attach(GameObject go, Type type)
@@ -168,7 +169,7 @@ namespace UnityEngine
         /// <summary>OnTriggerEnter goes to both objects when two colliders, one a trigger, start to overlap.</summary>
         static void Triggers()
         {
-            var colliders = Components<Collider>().ToArray();
+            var colliders = Components<Collider>();
             var now = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++)
