@@ -17,7 +17,8 @@ public class LevelManager : MonoBehaviour
     private void Start()
     {
         Instance = this;
-        SetLevel(Core.Instance.PlayerData.Stage);
+        // A stage saved after the last level opens on the game end.
+        NextLevel();
     }
 
     public void SetLevel(int indexStage)

@@ -18,7 +18,7 @@ public class ProgressLevelController : MonoBehaviour
         int stageNowMinusStageNowIndex = stageNow - stageNowIndex;
         for (int i = 0; i < ListImagesLevelProgress.Count; i++)
         {
-            if (i <= stageNowIndex)
+            if (i < stageNowIndex)
             {
                 ListImagesLevelProgress[i].fillAmount = 1;
             }

@@ -249,13 +249,16 @@ public class RaceTests
     }
 
     [Fact]
-    public void AfterTheLastStageContinueShowsTheGameEnd()
+    public void AfterTheLastStageContinueAndTheNextStartShowTheGameEnd()
     {
         var scene = Play.Race(savedStage: 5);
         Play.Win();
 
         scene.Run("continue");
 
+        Assert.True(Ui.GameEndPanel.gameObject.activeSelf);
+        Application.Quit();
+        Play.Start(newSave: false);
         Assert.True(Ui.GameEndPanel.gameObject.activeSelf);
     }
 
@@ -301,9 +304,9 @@ public class RaceTests
     public void TheProgressImagesFillForTheCurrentStage()
     {
         Play.Start(0);
-        Assert.Equal(new[] { 1f, 0f }, Ui.ProgressLevelController.ListImagesLevelProgress.Select(i => i.fillAmount));
+        Assert.Equal(new[] { 0f, 0f }, Ui.ProgressLevelController.ListImagesLevelProgress.Select(i => i.fillAmount));
 
         Play.Start(3);
-        Assert.Equal(new[] { 1f, 1f }, Ui.ProgressLevelController.ListImagesLevelProgress.Select(i => i.fillAmount));
+        Assert.Equal(new[] { 1f, 0f }, Ui.ProgressLevelController.ListImagesLevelProgress.Select(i => i.fillAmount));
     }
 }

@@ -22,6 +22,12 @@ namespace PathCreation.Examples {
             }
         }
 
+        void OnDestroy () {
+            if (pathCreator != null) {
+                pathCreator.pathUpdated -= OnPathChanged;
+            }
+        }
+
         void Update () {
             if (pathCreator != null) {
                 distanceTravelled += speed * Time.deltaTime;
