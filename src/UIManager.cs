@@ -114,7 +114,7 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Update counts down only while RacePanel is active and the mode is none of default, Kiss or
+    /// Update counts down only while RacePanel is active and the mode is none of IsGameMode, Kiss or
     /// StartLevel. This method sets up both conditions.
     /// </summary>
     public void TapToRace()
@@ -182,9 +182,9 @@ public class UIManager : MonoBehaviour
     {
         if (Instance.RacePanel.gameObject.activeSelf)
         {
-            // Default, Kiss and StartLevel all hold the countdown still.
-            if ((Core.Instance.IsGameMode != default(Core.StateModeGame) && Core.Instance.IsGameMode != Core.StateModeGame.Kiss &&
-                Core.Instance.IsGameMode != Core.StateModeGame.StartLevel))
+            // IsGameMode, Kiss and StartLevel all hold the countdown still.
+            if (Core.Instance.IsGameMode != Core.StateModeGame.IsGameMode && Core.Instance.IsGameMode != Core.StateModeGame.Kiss &&
+                Core.Instance.IsGameMode != Core.StateModeGame.StartLevel)
             {
 
                 Timer -= Time.deltaTime;
