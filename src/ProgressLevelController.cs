@@ -12,7 +12,7 @@ public class ProgressLevelController : MonoBehaviour
     public void UpdateListImages(int stage)
     {
         // Integer division, so stage 7 gives 2.
-        int stageNow = stage / 3;
+        int stageNow = stage / LevelManager.STAGE_LEVEL;
         int stageNowIndex = Mathf.CeilToInt(stageNow);
         // Always 0, because stageNow is already an integer, so the next image is set to 0.
         int stageNowMinusStageNowIndex = stageNow - stageNowIndex;
@@ -24,7 +24,7 @@ public class ProgressLevelController : MonoBehaviour
             }
             else if (i == stageNowIndex + 1)
             {
-                ListImagesLevelProgress[i].fillAmount = stageNowMinusStageNowIndex / 3;
+                ListImagesLevelProgress[i].fillAmount = stageNowMinusStageNowIndex / LevelManager.STAGE_LEVEL;
             }
             else
             {
