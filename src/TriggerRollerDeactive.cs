@@ -38,8 +38,6 @@ public class TriggerRollerDeactive : MonoBehaviour
             // The upper bound is exclusive: with 3 spawn points this picks 0, 1 or 2.
             int rndIndex = Random.Range(0, SpawnPointPlayer.Count);
             Debug.Log(rndIndex);
-            var PlayerRunnerController = curRoller.Player.GetComponent<RunnersController>();
-            var agent = PlayerRunnerController.Agent;
             // Zeroing local position and resetting local scale puts the rider exactly on the spawn
             // point at that point's scale.
             curRoller.Player.transform.SetParent(SpawnPointPlayer[rndIndex]);
