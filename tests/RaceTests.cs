@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The race's jobs, through the example's scene and commands.</summary>
+/// <summary>What the race does, through the example's scene and commands.</summary>
 public class RaceTests
 {
     private static UIManager Ui => UIManager.Instance;
